@@ -34,7 +34,7 @@ namespace DrillDownHighchart.Services
             DataSet ds = new DataSet();
             try
             {
-                string connection = "Data Source=db.example;Initial Catalog=ChartDb;User ID=dbuser;password=<password>;Connect Timeout=1000;";
+                string connection = WebConfigurationManager.ConnectionStrings["ChartDb"].ConnectionString;
                 using (SqlConnection objConnection = new SqlConnection(connection))
                 {
                     using (SqlCommand objCmd = new SqlCommand())
@@ -86,7 +86,7 @@ namespace DrillDownHighchart.Services
         {
             List<RevenueNameEntity> objRevenueDetailList = new List<RevenueNameEntity>();
             DataSet ds = new DataSet();
-            string connection = "Data Source=db.example;Initial Catalog=ChartDb;User ID=dbuser;password=<password>;";
+            string connection = WebConfigurationManager.ConnectionStrings["ChartDb"].ConnectionString;
             using (SqlConnection objConnection = new SqlConnection(connection))
             {
                 using (SqlCommand objCmd = new SqlCommand())

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="WebServiceChart.asmx.cs" Class="DrillDownHighchart.Services.WebServiceChart" %>
