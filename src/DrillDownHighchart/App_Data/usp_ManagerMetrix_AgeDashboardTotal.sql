@@ -1,0 +1,3 @@
+SELECT Age, COUNT(*) AS AgeCount FROM Items
+WHERE SystemId = @intSystemId AND ManagerId = @intLoggedinUserId
+GROUP BY Age ORDER BY Age
