@@ -27,6 +27,9 @@ check "both ids select the rows" \
   "$(call GetTotal '{"intSystemId":1,"intLoggedinUserId":20}') $(call GetTotalDetail '{"intSystemId":2,"intLoggedinUserId":10,"AgeType":"31-60"}')"
 check "ids or a bucket without rows give empty lists" '{"d":[]} {"d":[]}' \
   "$(call GetTotal '{"intSystemId":9,"intLoggedinUserId":9}') $(call GetTotalDetail '{"intSystemId":1,"intLoggedinUserId":10,"AgeType":"none"}')"
+check "Example.aspx draws a drilldown column per bucket" '0-30 31-60 61-90' "$(chromium --headless --no-sandbox --disable-gpu \
+  --disable-background-networking --user-data-dir="$(mktemp -d)" --virtual-time-budget=10000 --dump-dom \
+  http://127.0.0.1:8080/Example.aspx 2>/dev/null | grep -o 'drilldown-axis-label">[^<]*' | cut -d '>' -f 2 | xargs)"
 
 echo "$passed passed, $failed failed"
 [ "$failed" = 0 ]
