@@ -50,7 +50,7 @@ def run_rpc(m):
 class Handler(socketserver.BaseRequestHandler):
     def handle(self):
         while True:
-            kind, m, last = None, b'', 0
+            m, last = b'', 0
             while not last:
                 head = self.request.recv(8, socket.MSG_WAITALL)
                 if not head:
