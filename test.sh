@@ -30,6 +30,8 @@ check "ids or a bucket without rows give empty lists" '{"d":[]} {"d":[]}' \
 check "Example.aspx draws a drilldown column per bucket" '0-30 31-60 61-90' "$(chromium --headless --no-sandbox --disable-gpu \
   --disable-background-networking --user-data-dir="$(mktemp -d)" --virtual-time-budget=10000 --dump-dom \
   http://127.0.0.1:8080/Example.aspx 2>/dev/null | grep -o 'drilldown-axis-label">[^<]*' | cut -d '>' -f 2 | xargs)"
+check "GetTotal reports a database it can't reach as an error" '{"Message":' \
+  "$(pkill -f stubs/sqlserver.py; call GetTotal '{"intSystemId":1,"intLoggedinUserId":10}' | cut -c 1-11)"
 
 echo "$passed passed, $failed failed"
 [ "$failed" = 0 ]

@@ -77,7 +77,7 @@ namespace DrillDownHighchart.Services
             }
             catch (Exception)
             {
-
+                throw;
             }
             return objRevenueList;
         }
