@@ -34,8 +34,7 @@ namespace DrillDownHighchart.Services
             DataSet ds = new DataSet();
             try
             {
-                string connection = WebConfigurationManager.ConnectionStrings["ChartDb"].ConnectionString;
-                using (SqlConnection objConnection = new SqlConnection(connection))
+                using (SqlConnection objConnection = new SqlConnection(WebConfigurationManager.ConnectionStrings["ChartDb"].ConnectionString))
                 {
                     using (SqlCommand objCmd = new SqlCommand())
                     {
@@ -86,8 +85,7 @@ namespace DrillDownHighchart.Services
         {
             List<RevenueNameEntity> objRevenueDetailList = new List<RevenueNameEntity>();
             DataSet ds = new DataSet();
-            string connection = WebConfigurationManager.ConnectionStrings["ChartDb"].ConnectionString;
-            using (SqlConnection objConnection = new SqlConnection(connection))
+            using (SqlConnection objConnection = new SqlConnection(WebConfigurationManager.ConnectionStrings["ChartDb"].ConnectionString))
             {
                 using (SqlCommand objCmd = new SqlCommand())
                 {
